@@ -5,6 +5,7 @@ namespace ReportingWithUnity
     using System.Linq;
     using System.Reflection;
     using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Practices.Unity.InterceptionExtension;
     using ReportingWithUnity.Interceptors;
     using ReportingWithUnity.Reporting;

@@ -1,6 +1,7 @@
 namespace ReportingWithUnity.Interceptors
 {
     using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Practices.Unity.InterceptionExtension;
 
     public class IgnoreLogAttribute : HandlerAttribute
