@@ -13,7 +13,7 @@ namespace Microsoft.Practices.Unity.InterceptionExtension
     /// </summary>
     public class InterfaceInterceptor
     {
-        public object CreateProxy(Type interfaceType, object target, IEnumerable<IInterceptionBehavior> behaviors)
+        internal object CreateProxy(Type interfaceType, object target, IEnumerable<IInterceptionBehavior> behaviors)
         {
             var proxy = (InterfaceProxy)DispatchProxy.Create(interfaceType, typeof(InterfaceProxy));
             proxy.Target = target;
@@ -22,7 +22,7 @@ namespace Microsoft.Practices.Unity.InterceptionExtension
         }
     }
 
-    public class InterfaceProxy : DispatchProxy
+    internal class InterfaceProxy : DispatchProxy
     {
         internal object Target;
         internal List<IInterceptionBehavior> Behaviors;

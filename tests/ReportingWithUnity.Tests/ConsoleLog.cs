@@ -19,27 +19,25 @@ namespace ReportingWithUnity.Tests
         }
 
         /// <summary>
-        /// Runs the action and returns the lines written from then until the output has been
-        /// quiet for half a second.
+        /// Runs the action and returns the lines written from then on, once there are at least
+        /// count of them (or ten seconds have passed) and a little later, so that extra lines show.
         /// </summary>
-        public static string[] Capture(Action action)
+        public static string[] Capture(int count, Action action)
         {
             var start = Text().Length;
             action();
 
-            var text = Text();
-            var quiet = Stopwatch.StartNew();
-            while (quiet.ElapsedMilliseconds < 500)
-            {
+            var waited = Stopwatch.StartNew();
+            while (Lines(start).Length < count && waited.ElapsedMilliseconds < 10000)
                 Thread.Sleep(50);
-                if (Text() != text)
-                {
-                    text = Text();
-                    quiet.Restart();
-                }
-            }
+            Thread.Sleep(300);
 
-            return text.Substring(start).Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
+            return Lines(start);
+        }
+
+        private static string[] Lines(int start)
+        {
+            return Text().Substring(start).Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
         }
 
         private static string Text()

@@ -66,7 +66,7 @@ namespace ReportingWithUnity.Tests
         public void ResolvedGeneratorRunsWithItsCallLogged()
         {
             var result = false;
-            var lines = ConsoleLog.Capture(() => result = IocContainer.Instance.ResolveReporting<IReporting>(Elppa).GenerateReport());
+            var lines = ConsoleLog.Capture(3, () => result = IocContainer.Instance.ResolveReporting<IReporting>(Elppa).GenerateReport());
 
             Assert.True(result);
             Assert.Equal(3, lines.Length);
@@ -78,7 +78,7 @@ namespace ReportingWithUnity.Tests
         [Fact]
         public void ResolveReportingsIncludesAllThreeGenerators()
         {
-            var lines = ConsoleLog.Capture(() =>
+            var lines = ConsoleLog.Capture(10, () =>
             {
                 foreach (var reporting in IocContainer.Instance.ResolveReportings<IReporting>())
                 {
@@ -100,7 +100,7 @@ namespace ReportingWithUnity.Tests
         [Fact]
         public void IgnoreLogLeavesOnlyTheGeneratorsOwnLine()
         {
-            var lines = ConsoleLog.Capture(() => Assert.True(IocContainer.Instance.ResolveReporting<IReporting>(Elgoog).GenerateReport()));
+            var lines = ConsoleLog.Capture(1, () => Assert.True(IocContainer.Instance.ResolveReporting<IReporting>(Elgoog).GenerateReport()));
 
             Assert.Equal(new[] { "I'm Elgoog, inverse is Google" }, lines);
         }
@@ -108,7 +108,7 @@ namespace ReportingWithUnity.Tests
         [Fact]
         public void ExceptionIsLoggedWithOrWithoutIgnoreLogAndReachesTheCaller()
         {
-            var lines = ConsoleLog.Capture(() =>
+            var lines = ConsoleLog.Capture(2, () =>
             {
                 var failing = IocContainer.Instance.ResolveReporting<IReporting>(typeof(FailingReporting).FullName);
                 Assert.Equal("report failed", Assert.Throws<InvalidOperationException>(() => failing.GenerateReport()).Message);
@@ -117,7 +117,7 @@ namespace ReportingWithUnity.Tests
             Assert.EndsWith(" - Invoking method Boolean GenerateReport() in Class " + typeof(FailingReporting).FullName, lines[0]);
             Assert.EndsWith(" - Method Boolean GenerateReport() threw an Exception report failed", lines[1]);
 
-            lines = ConsoleLog.Capture(() =>
+            lines = ConsoleLog.Capture(1, () =>
             {
                 var silent = IocContainer.Instance.ResolveReporting<IReporting>(typeof(SilentFailingReporting).FullName);
                 Assert.Throws<InvalidOperationException>(() => silent.GenerateReport());
