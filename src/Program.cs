@@ -12,7 +12,7 @@ namespace ReportingWithUnity
 
             // Fires every 1000 ms, starting at once; callbacks run on the thread pool and can
             // overlap if one runs long.
-            var tickTimer = new Timer(YeahTimerCallback, null, 0, 1000);
+            var tickTimer = new Timer(TickTimerCallback, null, 0, 1000);
 
 
             Console.ReadLine();
@@ -22,7 +22,7 @@ namespace ReportingWithUnity
             GC.KeepAlive(tickTimer);
         }
 
-        static void YeahTimerCallback(object obj)
+        static void TickTimerCallback(object obj)
         {
             var clients = IocContainer.Instance.ResolveClocks(DateTime.Now);
 
