@@ -100,16 +100,12 @@ namespace ReportingWithUnity
 
         public IEnumerable<T> ResolveReportings<T>()
         {
-            var reportingList = _container.ResolveAll<T>();
-
-            return reportingList;
+            return _container.ResolveAll<T>();
         }
 
         public T ResolveReporting<T>(string reportingId)
         {
-            var reporting = _container.Resolve<T>(reportingId);
-
-            return reporting;
+            return _container.Resolve<T>(reportingId);
         }
 
         /// <summary>
