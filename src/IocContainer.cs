@@ -113,12 +113,12 @@ namespace ReportingWithUnity
         /// </summary>
         public List<string> ResolveClocks(DateTime time)
         {
-            var report = new List<string>();
-            var timerManager = _container.Resolve<ClockManager>();
+            var clientIds = new List<string>();
+            var clockManager = _container.Resolve<ClockManager>();
 
-            timerManager.TryGetClientIds(time, out report);
+            clockManager.TryGetClientIds(time, out clientIds);
 
-            return report;
+            return clientIds;
         }
 
         private static readonly Lazy<IocContainer> _Instance = new Lazy<IocContainer>(() => new IocContainer(), System.Threading.LazyThreadSafetyMode.ExecutionAndPublication);
